@@ -49,9 +49,9 @@ namespace UnityEngine
 		public T GetComponent<T>() => parts.OfType<T>().FirstOrDefault();
 		public void SendMessage(string methodName, object value = null)
 		{
-			if (!parts.ToList().Aggregate(false, (got, c) => Engine.Call(c, methodName, value) | got))
-				Debug.LogError($"SendMessage {methodName} has no receiver!");
+			if (!Receive(methodName, value)) Debug.LogError($"SendMessage {methodName} has no receiver!");
 		}
+		internal bool Receive(string methodName, object value) => parts.ToList().Aggregate(false, (got, c) => Engine.Call(c, methodName, value) | got);
 	}
 
 	public class Component : Object
@@ -167,8 +167,7 @@ namespace UnityEngine
 		/// <summary>OnApplicationPause or OnApplicationQuit, to every component.</summary>
 		public static void Broadcast(string methodName, object value = null)
 		{
-			foreach (var o in GameObject.all.ToList())
-				foreach (var c in o.parts.ToList()) Call(c, methodName, value);
+			foreach (var o in GameObject.all.ToList()) o.Receive(methodName, value);
 		}
 
 		static void Each(Action<MonoBehaviour> action)
