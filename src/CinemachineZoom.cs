@@ -23,6 +23,7 @@ public class CinemachineZoom : MonoBehaviour
     bool touchBeg = false;  //触屏开始
 
     private CinemachineVirtualCamera camera;
+    PinchGesture gesture;
     
     // Start is called before the first frame update
     void Start()
@@ -42,9 +43,15 @@ public class CinemachineZoom : MonoBehaviour
         // size.
         this.size = camera.m_Lens.OrthographicSize;
 
-        PinchGesture gesture = new PinchGesture(GRoot.inst);
+        gesture = new PinchGesture(GRoot.inst);
         gesture.onAction.Add(OnPinch);
         gesture.onBegin.Add(OnPinchStart);
+    }
+
+    void OnDestroy()
+    {
+        gesture.onAction.Remove(OnPinch);
+        gesture.onBegin.Remove(OnPinchStart);
     }
 
     //阻尼为100设置跟随效果

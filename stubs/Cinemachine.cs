@@ -7,7 +7,6 @@ namespace Cinemachine
 	public class CinemachineVirtualCamera : MonoBehaviour
 	{
 		public LensSettings m_Lens;
-		/// <summary>The pipeline component of that type on the same object.</summary>
 		public T GetCinemachineComponent<T>() where T : Component => GetComponent<T>();
 	}
 	public class CinemachineFramingTransposer : MonoBehaviour { public float m_XDamping, m_YDamping; }

@@ -13,6 +13,7 @@ namespace FairyGUI
 	{
 		EventCallback1 callbacks;
 		public void Add(EventCallback1 callback) => callbacks += callback;
+		public void Remove(EventCallback1 callback) => callbacks -= callback;
 		internal void Call(object sender) => callbacks?.Invoke(new EventContext { sender = sender });
 	}
 

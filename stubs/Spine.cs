@@ -5,7 +5,6 @@ namespace Spine.Unity
 {
 	public class SkeletonAnimation : MonoBehaviour
 	{
-		/// <summary>The animation playing; setting it plays another.</summary>
 		public string AnimationName;
 	}
 }

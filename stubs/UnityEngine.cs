@@ -126,7 +126,7 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			loadedLevelName = name;
-			GameObject.all.RemoveAll(o => !o.kept);
+			foreach (var o in GameObject.all.FindAll(x => !x.kept)) { GameObject.all.Remove(o); o.Receive("OnDestroy", null); }
 		}
 	}
 

@@ -55,6 +55,7 @@ public class JobTests
 		Run("pinch 500 50");
 		AssertSizes(10);
 		Assert.Equal(15 - 10, Follow.y);
+		Run("click 400 490", "pinch 100 200");
 	}
 
 	[Fact]
@@ -189,7 +190,7 @@ public class JobTests
 	[Fact]
 	public void ClickRemovesTheDiamondTileUnderTheMouse()
 	{
-		// Pixel (640, 360) is world (1.125, 0.625): tx = 2.375 and ty = 0.125 truncate to tile (2, 0).
+		// Pixel (640, 360) is world (1.125, 0.625): tx = 2.375 and ty = 0.125 give tile (2, 0).
 		Run("click 640 360");
 		var tiles = Host.Get<Tilemap>("Grid");
 		Assert.False(tiles.HasTile(new(2, 0, 0)));
