@@ -88,8 +88,6 @@ public class CinemachineZoom : MonoBehaviour
 
     void OnPinch(EventContext context)
     {
-        PinchGesture gesture = (PinchGesture)context.sender;
-
         // For example, a size of 6 and a scale of 2 give 3, while 6 / 0.5 = 12 is clamped to 10.
         float size = Mathf.Clamp(this.size / gesture.cur_scale, 2, 10);
         camera.m_Lens.OrthographicSize = size;

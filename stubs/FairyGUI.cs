@@ -7,14 +7,14 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-	public class EventContext { public object sender; }
+	public class EventContext { }
 	public delegate void EventCallback1(EventContext context);
 	public class EventListener
 	{
 		EventCallback1 callbacks;
 		public void Add(EventCallback1 callback) => callbacks += callback;
 		public void Remove(EventCallback1 callback) => callbacks -= callback;
-		internal void Call(object sender) => callbacks?.Invoke(new EventContext { sender = sender });
+		internal void Call() => callbacks?.Invoke(new EventContext());
 	}
 
 	public class GRoot
@@ -44,12 +44,12 @@ namespace FairyGUI
 			{
 				startDistance = distance;
 				cur_scale = 1;
-				onBegin.Call(this);
+				onBegin.Call();
 			}
 			else
 			{
 				cur_scale = distance / startDistance;
-				onAction.Call(this);
+				onAction.Call();
 			}
 		};
 	}
