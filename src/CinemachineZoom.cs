@@ -105,15 +105,15 @@ public class CinemachineZoom : MonoBehaviour
         {
             // Steps by 0.5 for each scroll event. Both lines read the lens size before it is
             // written, so both cameras get the same value.
-            Camera.main.orthographicSize = Math.Min(camera.m_Lens.OrthographicSize + 1 * 0.5f, 10);
-            camera.m_Lens.OrthographicSize = Math.Min(camera.m_Lens.OrthographicSize + 1 * 0.5f, 10);
+            Camera.main.orthographicSize = Math.Min(camera.m_Lens.OrthographicSize + SCALEPOSTION * 0.5f, 10);
+            camera.m_Lens.OrthographicSize = Math.Min(camera.m_Lens.OrthographicSize + SCALEPOSTION * 0.5f, 10);
             needResetCenter = true;
         }
         if (Input.GetAxis("Mouse ScrollWheel") > 0)
         {
             needResetCenter = true;
-            Camera.main.orthographicSize = Math.Max(camera.m_Lens.OrthographicSize - 1 * 0.5f, 2);
-            camera.m_Lens.OrthographicSize = Math.Max(camera.m_Lens.OrthographicSize - 1 * 0.5f, 2);
+            Camera.main.orthographicSize = Math.Max(camera.m_Lens.OrthographicSize - SCALEPOSTION * 0.5f, 2);
+            camera.m_Lens.OrthographicSize = Math.Max(camera.m_Lens.OrthographicSize - SCALEPOSTION * 0.5f, 2);
         }
 
         if (needResetCenter)
