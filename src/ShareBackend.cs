@@ -78,7 +78,7 @@ public class ShareBackend : MonoBehaviour {
 				accessToken += "   " + key+":"+value;
 				Debug.Log("xxxxxx key=" + kv.Key);
 			}
-			gameObject.SendMessage("loginSuccess",LitJson.JsonMapper.ToJson(message));
+			gameObject.SendMessage("loginSuccess",JsonMapper.ToJson(message));
 		} else {
 			string accessToken = "fail=";
 			foreach(KeyValuePair<string,string> kv in message){

@@ -23,10 +23,10 @@ public class TestScript : MonoBehaviour
 
             // Turns a world point into diamond tile indices. For example, (0.5, 0.25) gives tx = 1
             // and ty = 0. Both round down.
-            double tx = (0.5 * (mp.y * 100.0f / 25.0 + mp.x * 100.0f / 50.0));
-            double ty = (0.5 * (mp.y * 100.0f / 25.0 - mp.x * 100.0f / 50.0));
+            double tx = 0.5 * (mp.y * 100.0f / 25.0 + mp.x * 100.0f / 50.0);
+            double ty = 0.5 * (mp.y * 100.0f / 25.0 - mp.x * 100.0f / 50.0);
 
-            cellPosition = (new Vector3Int((int)Math.Floor(tx), (int)Math.Floor(ty), 0));
+            cellPosition = new Vector3Int((int)Math.Floor(tx), (int)Math.Floor(ty), 0);
             tilemap.SetTile(cellPosition, null);
         }
     }
